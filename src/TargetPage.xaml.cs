@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using Microsoft.Phone.Controls;
-using Microsoft.Phone.Info;
 
 namespace TransparencyTile
 {
