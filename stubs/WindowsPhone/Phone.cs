@@ -11,7 +11,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Navigation;
-using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
 
 namespace Microsoft.Phone.Controls
@@ -44,7 +43,7 @@ namespace Microsoft.Phone.Controls
             if (CurrentSource != null) backStack.Push(new JournalEntry { Source = CurrentSource });
             CurrentSource = source;
             Content = content;
-            Navigated?.Invoke(this, new NavigationEventArgs(source, NavigationMode.New));
+            Navigated?.Invoke(this, new NavigationEventArgs(NavigationMode.New));
             content.OnLoaded();
             return true;
         }

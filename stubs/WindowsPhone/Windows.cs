@@ -8,7 +8,6 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using System.Windows.Controls;
 using System.Windows.Markup;
 using System.Xml.Linq;
 
@@ -199,9 +198,8 @@ namespace System.Windows.Navigation
 {
     public enum NavigationMode { New, Back, Forward, Refresh, Reset }
 
-    public class NavigationEventArgs(Uri uri, NavigationMode navigationMode) : EventArgs
+    public class NavigationEventArgs(NavigationMode navigationMode) : EventArgs
     {
-        public Uri Uri { get; } = uri;
         public NavigationMode NavigationMode { get; } = navigationMode;
     }
 
