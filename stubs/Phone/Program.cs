@@ -33,8 +33,8 @@ static void Show(PhoneApplicationPage page)
     Console.WriteLine("page " + App.RootFrame.CurrentSource.OriginalString);
     foreach (var element in Visible(page.Content)) Console.WriteLine("  " + element.Text);
     if (page.ApplicationBar is { IsVisible: true } bar)
-        Console.WriteLine("app bar: " + string.Join(" | ", AppBar(page).Take(bar.Buttons.Count).Select(item => item.Text))
-            + "\nmenu: " + string.Join(" | ", AppBar(page).Skip(bar.Buttons.Count).Select(item => item.Text)));
+        Console.WriteLine("app bar: " + string.Join(" | ", bar.Buttons.Cast<ApplicationBarMenuItem>().Select(item => item.Text))
+            + "\nmenu: " + string.Join(" | ", bar.MenuItems.Cast<ApplicationBarMenuItem>().Select(item => item.Text)));
 }
 
 static IEnumerable<(string Text, Action Tap)> Visible(object element) => element switch
