@@ -6,7 +6,7 @@ using Xunit;
 
 namespace TransparencyTile.Tests
 {
-    /// <summary>One test a job of JOBS.md, each through the app as the phone (stubs/Phone) starts it.</summary>
+    /// <summary>One test a job of the app, each run through the app as the phone (stubs/Phone) starts it.</summary>
     public class JobTests
     {
         readonly string state = Directory.CreateTempSubdirectory().FullName;
@@ -30,7 +30,7 @@ namespace TransparencyTile.Tests
         static int Count(string output, string text) => Regex.Matches(output, Regex.Escape(text)).Count;
 
         [Fact]
-        public void Job01_OpensMainPageWithItsButtonsAndAppBar()
+        public void OpensMainPageWithItsButtonsAndAppBar()
         {
             string output = Start("no such button\n");
             Assert.StartsWith("page /MainPage.xaml\n  Transparency Tiles\n  Music\n", output);
@@ -39,7 +39,7 @@ namespace TransparencyTile.Tests
         }
 
         [Fact]
-        public void Job02_PinsATransparentTileForAListedApp()
+        public void PinsATransparentTileForAListedApp()
         {
             string output = Start("Music\nHERE Maps\n");
             Assert.Contains("tile pinned: \"Music\" /TargetPage.xaml?target=xboxmusic: icons /Assets/Tiles/MusicTileSmall.png /Assets/Tiles/MusicTileMediumLarge.png\n", output);
@@ -47,7 +47,7 @@ namespace TransparencyTile.Tests
         }
 
         [Fact]
-        public void Job03_RefusesASecondPinOfTheSameApp()
+        public void RefusesASecondPinOfTheSameApp()
         {
             string output = Start("Music\nMusic\n");
             Assert.Equal(1, Count(output, "tile pinned:"));
@@ -55,7 +55,7 @@ namespace TransparencyTile.Tests
         }
 
         [Fact]
-        public void Job04_PinsBlankTilesEachWithItsOwnLink()
+        public void PinsBlankTilesEachWithItsOwnLink()
         {
             var links = Regex.Matches(Start("Blank\nBlank\n"), "tile pinned: \"\" (/TargetPage.xaml\\?target=&extradata=[0-9a-f-]{36}) ");
             Assert.Equal(2, links.Count);
@@ -63,7 +63,7 @@ namespace TransparencyTile.Tests
         }
 
         [Fact]
-        public void Job05_PinsInstagramOnlyAfterItsWarningIsAccepted()
+        public void PinsInstagramOnlyAfterItsWarningIsAccepted()
         {
             string output = Start("Instagram\nCancel\nInstagram\nOK\n");
             Assert.Equal(2, Count(output, "message: Something's not quite right"));
@@ -72,7 +72,7 @@ namespace TransparencyTile.Tests
         }
 
         [Fact]
-        public void Job06_PhotosShowsTheStepsThenOpensCameraSettings()
+        public void PhotosShowsTheStepsThenOpensCameraSettings()
         {
             string output = Start("Photos\n");
             Assert.Matches("message: Listen Carfully!\n(.|\n)*\nlaunched ms-settings-camera:\n", output);
@@ -80,7 +80,7 @@ namespace TransparencyTile.Tests
         }
 
         [Fact]
-        public void Job07_SixSnapShowsOnlyATip()
+        public void SixSnapShowsOnlyATip()
         {
             string output = Start("6snap\n");
             Assert.Contains("message: Tip\n", output);
@@ -89,20 +89,20 @@ namespace TransparencyTile.Tests
         }
 
         [Fact]
-        public void Job08_APinnedTileLaunchesItsTargetAndTheAppEnds()
+        public void APinnedTileLaunchesItsTargetAndTheAppEnds()
         {
             Assert.Equal("launched xboxmusic:\napp ended\n", Start("", "/TargetPage.xaml?target=xboxmusic:"));
             Assert.Equal("page /TargetPage.xaml?target=&extradata=1\napp closed\n", Start("", "/TargetPage.xaml?target=&extradata=1"));
         }
 
         [Fact]
-        public void Job09_DeepLinkLaunchesItsTargetWithoutShowingThePage()
+        public void DeepLinkLaunchesItsTargetWithoutShowingThePage()
         {
             Assert.Equal("launched fb:\napp ended\n", Start("", "/MainPage.xaml?target=fb:"));
         }
 
         [Fact]
-        public void Job10_PremiumPromptShowsOnceAfterATileIsPinned()
+        public void PremiumPromptShowsOnceAfterATileIsPinned()
         {
             Assert.DoesNotContain("Go Premium", Start("Music\n"));
             Assert.Contains("OK or Cancel?\nlaunched zune:navigate?appid=YOUR_STORE_APP_ID\npage /MainPage.xaml", Start("OK\n"));
@@ -110,7 +110,7 @@ namespace TransparencyTile.Tests
         }
 
         [Fact]
-        public void Job11_UpgradeLaunchesTheStoreOnlyOnOK()
+        public void UpgradeLaunchesTheStoreOnlyOnOK()
         {
             string output = Start("upgrade\nOK\nupgrade\nCancel\n");
             Assert.Equal(2, Count(output, "message: Go Premium"));
@@ -118,25 +118,25 @@ namespace TransparencyTile.Tests
         }
 
         [Fact]
-        public void Job12_FeedbackThanksThenWritesAnEmail()
+        public void FeedbackThanksThenWritesAnEmail()
         {
             Assert.Matches("message: Thanks!\n(.|\n)*\nemail To: \"feedback@example.com \" Subject: \"Transparency Tiles Feedback\" Body: \"\"\n", Start("feedback\n"));
         }
 
         [Fact]
-        public void Job13_RateOpensTheReviewPage()
+        public void RateOpensTheReviewPage()
         {
             Assert.Contains("store: the app's review page opened\n", Start("rate\n"));
         }
 
         [Fact]
-        public void Job14_SettingsOpensTheSettingsPage()
+        public void SettingsOpensTheSettingsPage()
         {
             Assert.EndsWith("page /Settings.xaml\n  Transparency Tiles\n  settings\napp closed\n", Start("settings\n"));
         }
 
         [Fact]
-        public void Job15_PrivacyPolicyShowsThePrivacyMessage()
+        public void PrivacyPolicyShowsThePrivacyMessage()
         {
             Assert.Contains("message: \nTransparency Tiles does not collect, store, transmit", Start("privacy policy\n"));
         }
